@@ -1,0 +1,20 @@
+using UnityEngine;
+/// <summary>
+/// Only looks up the Board object; the class name differs from its file name.
+/// </summary>
+public class PawnMove : MonoBehaviour
+{
+    public GameObject board;
+    // Start is called before the first frame update
+    void Start()
+    {
+        board = GameObject.Find("Board");
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+}
