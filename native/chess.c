@@ -67,7 +67,7 @@ static int sign(int n)
     return (n > 0) - (n < 0);
 }
 
-/* Whether to lies on a straight (or diagonal) line from from with nothing in between. */
+/* Whether square to lies on a line from square from, straight or diagonal, with nothing between. */
 static int clearLine(const boardState *s, int from, int to, int diagonal)
 {
     int df = to % 8 - from % 8, dr = to / 8 - from / 8;
@@ -170,10 +170,10 @@ EXPORT boardState unityMove(boardState currentState, int x0, int y0, int x1, int
         return currentState;
     }
     boardState n = currentState;
-    int legal, rookFrom = -1;
-    uint64_t occupied = s->blackTotalBitmap | s->whiteTotalBitmap;
+    int legal;
     if (p == PAWN)
     {
+        uint64_t occupied = s->blackTotalBitmap | s->whiteTotalBitmap;
         int passed = enPassantFile == to % 8 && to / 8 == (c ? 2 : 5);
         legal = (to == from + forward && !(occupied & BIT(to)))
             || (to == from + 2 * forward && from / 8 == (c ? 6 : 1)
@@ -191,8 +191,7 @@ EXPORT boardState unityMove(boardState currentState, int x0, int y0, int x1, int
     }
     else if (p == KING && from == (c ? 60 : 4) && abs(to - from) == 2)
     {
-        int side = to < from, step = side ? -1 : 1;
-        rookFrom = side ? from - 4 : from + 3;
+        int side = to < from, step = side ? -1 : 1, rookFrom = side ? from - 4 : from + 3;
         legal = (s->auxData & CASTLE(c, side)) && clearLine(s, from, rookFrom, 0)
             && !attacked(s, from, 1 - c) && !attacked(s, from + step, 1 - c)
             && !attacked(s, to, 1 - c);
