@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Empty component; the class name differs from its file name, and it has no behaviour.
+/// Empty component; Start and Update do nothing, so attaching it changes no behaviour.
 /// </summary>
 public class BlackPawn : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 /// <summary>
-/// Only looks up the Board object; the class name differs from its file name.
+/// Only looks up the Board object.
 /// </summary>
 public class PawnMove : MonoBehaviour
 {

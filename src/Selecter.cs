@@ -48,8 +48,8 @@ public class Selecter : MonoBehaviour
                 board.GetComponent<boardSelecter>().instantiatePieces(board.GetComponent<boardSelecter>().currentState);
             }
         }
-        // Selects this piece even after a move, so the next click starts from it, and its
-        // replacement has since been redrawn.
+        // Selects this piece either way; after a move the redraw has destroyed it, so from the end
+        // of the frame the selection counts as none.
         board.GetComponent<BoardState>().selectedPiece = gameObject;
         Debug.Log("Selected " + gameObject.name);
         return;

@@ -56,7 +56,7 @@ public class boardSelecter : MonoBehaviour
     /// </summary>
     unsafe void printAll(boardState* x) { // unsafe because this uses pointers
         char[] boardChars = new char[64];
-        // Square 0 holds '0' unless a piece bit is set.
+        // Each square holds '0' unless a piece bit is set.
         for (int i =0; i<64; i++)
         {
             boardChars[i] = '0';
