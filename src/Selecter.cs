@@ -52,7 +52,6 @@ public class Selecter : MonoBehaviour
         // of the frame the selection counts as none.
         board.GetComponent<BoardState>().selectedPiece = gameObject;
         Debug.Log("Selected " + gameObject.name);
-        return;
     }
 
     /// <summary>
