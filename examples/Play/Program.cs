@@ -1,6 +1,6 @@
-// The start: the host's part of Unity and no more. It builds the scene, runs the frames, turns each
-// typed click into the OnMouseDown that Unity would send, and prints the pieces as text, the
-// renderer's stand-in.
+// The board on the console: the host's part of Unity and no more. It builds the scene, runs the
+// frames, turns each typed click into the OnMouseDown that Unity would send, and prints the pieces
+// as text, the renderer's stand-in.
 using System;
 using System.Text;
 using UnityEngine;

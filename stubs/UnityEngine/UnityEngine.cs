@@ -1,6 +1,6 @@
 // A plain stand-in for Unity, which is an engine and is not rebuilt: only the members that the
-// scripts in src/ and the start (examples/Play) call, behaving as the scripts expect. Nothing is
-// rendered; PlayerLoop.EndFrame is the host's end of a frame.
+// scripts in src/ and examples/Play call, behaving as the scripts expect. Nothing is rendered;
+// PlayerLoop.EndFrame is the host's end of a frame.
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -5,8 +5,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The jobs, through the scene and the clicks as examples/Play makes them; each test builds a fresh
-/// scene, and the tests of one class never run in parallel.
+/// Starting, selecting, moving and capturing, through the scene and the clicks as examples/Play
+/// makes them; each test builds a fresh scene, and the tests of one class never run in parallel.
 /// </summary>
 public class SceneTests
 {
